@@ -94,7 +94,7 @@ namespace SqlExport.Export.Adapters
 				{
 					for (int i = 1; i < threads; i++)
 					{
-						using (StreamReader reader = File.OpenText(rowWriter[i].Filename))
+						using (StreamReader reader = new StreamReader(rowWriter[i].Filename, encoding))
 						{
 							char[] buffer = new char[1024];
 

@@ -97,6 +97,7 @@ this.PerformLayout();
 			// The order comes from EncodingInfoWrapper's own comparison.
 			encodings.Sort();
 			this.ddlTextEncoding.Items.AddRange(encodings.ToArray());
+			this.TextEncoding = Encoding.Default.WebName;
 		}
 
 		#region UI Properties

@@ -26,7 +26,7 @@ namespace SqlExport.Export.Adapters
 
 		public string DisplayName
 		{
-			get { return _encodingInfo.DisplayName; }
+			get { return _encodingInfo.GetEncoding().EncodingName; }
 		}
 
 		public int CodePage
@@ -36,7 +36,7 @@ namespace SqlExport.Export.Adapters
 
 		public override string ToString()
 		{
-			return _encodingInfo.DisplayName;
+			return DisplayName;
 		}
 
 		public static implicit operator EncodingInfoWrapper(string value)
