@@ -28,6 +28,9 @@ namespace SqlExport.Export
 		/// </summary>
 		public abstract Control GetOptionPanel();
 
+		/// <summary>
+		/// Writes the table to the file.
+		/// </summary>
 		public abstract void Export(DataTable data, string filename);
 	}
 }
