@@ -87,6 +87,12 @@ namespace SqlExport.Export.Adapters
 				WaitHandle.WaitAll(threadReady);
 				threadStart.Set();
 				WaitHandle.WaitAll(threadComplete);
+				threadStart.Dispose();
+				for (int i = 0; i < threads; i++)
+				{
+					threadReady[i].Dispose();
+					threadComplete[i].Dispose();
+				}
 
 				// Slice 0 has already written into the output file, so only slices 1 and up are
 				// copied across.

@@ -7,7 +7,7 @@ namespace SqlExport.Export.Adapters
 	{
 		public override string FileFilter
 		{
-			get { return "Excel Files (*.xls)|*.xls|All Files (*.*)|*.*"; }
+			get { return "XML Files (*.xml)|*.xml|All Files (*.*)|*.*"; }
 		}
 
 		/// <summary>
