@@ -35,7 +35,7 @@ namespace SqlExport.Export.Adapters
 			int threads = (data.Rows.Count < 20000) ? 1 : 2;
 			RowWriter[] rowWriter = new RowWriter[threads];
 			// Rows per slice are rounded up, so 20001 rows give slices of 10001 and 10000.
-			int rows = (int)Math.Ceiling((float)data.Rows.Count / (float)threads);
+			int rows = (int)Math.Ceiling((float)data.Rows.Count / threads);
 
 			Encoding encoding = (_ctlOptions != null) ? _ctlOptions.GetEncoding(_ctlOptions.TextEncoding) : Encoding.Default;
 
@@ -75,9 +75,7 @@ namespace SqlExport.Export.Adapters
 					threadReady[i] = rw.ThreadReady;
 					threadComplete[i] = rw.ThreadComplete;
 
-					var t = new Thread(rw.WriteRows);
-
-					t.Start(encoding);
+					new Thread(rw.WriteRows).Start(encoding);
 
 					rowWriter[i] = rw;
 				}
@@ -104,11 +102,11 @@ namespace SqlExport.Export.Adapters
 						{
 							char[] buffer = new char[1024];
 
-							int chArrayLength;
+							int charsRead;
 
-							while ((chArrayLength = reader.Read(buffer, 0, 1024)) > 0)
+							while ((charsRead = reader.Read(buffer, 0, buffer.Length)) > 0)
 							{
-								writer.Write(buffer, 0, chArrayLength);
+								writer.Write(buffer, 0, charsRead);
 							}
 						}
 					}
@@ -169,9 +167,7 @@ namespace SqlExport.Export.Adapters
 			/// </summary>
 			public void WriteRows(object encoding)
 			{
-				Encoding enc = encoding as Encoding;
-
-				using (StreamWriter writer = new StreamWriter(_filename, true, enc))
+				using (StreamWriter writer = new StreamWriter(_filename, true, encoding as Encoding))
 				{
 					// Ready is signalled only after the file is open, which the coordinator waits
 					// for.
