@@ -11,7 +11,7 @@ namespace SqlExport.Export.Adapters
 		#region UI Controls
 		private System.Windows.Forms.CheckBox chkHeaders;
 		#endregion
-		private System.Windows.Forms.Label label7;
+		private System.Windows.Forms.Label lblTextEncoding;
 		private System.Windows.Forms.ComboBox ddlTextEncoding;
 		protected override void Dispose(bool disposing)
 		{
@@ -30,70 +30,73 @@ namespace SqlExport.Export.Adapters
 		private void InitializeComponent()
 		{
 			chkHeaders = new System.Windows.Forms.CheckBox();
-			label7 = new System.Windows.Forms.Label();
+			lblTextEncoding = new System.Windows.Forms.Label();
 			ddlTextEncoding = new System.Windows.Forms.ComboBox();
 			this.SuspendLayout();
-{ //Headers
-chkHeaders.AutoSize = true;
-chkHeaders.BackColor = System.Drawing.SystemColors.Control;
-chkHeaders.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
-chkHeaders.Cursor = System.Windows.Forms.Cursors.Default;
-chkHeaders.Font = new System.Drawing.Font("Arial", 8f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-chkHeaders.ForeColor = System.Drawing.SystemColors.ControlText;
-chkHeaders.Location = new System.Drawing.Point(3, 3);
-chkHeaders.Name = "chkHeaders";
-chkHeaders.RightToLeft = System.Windows.Forms.RightToLeft.No;
-chkHeaders.Size = new System.Drawing.Size(118, 18);
-chkHeaders.TabIndex = 15;
-chkHeaders.Text = "Include field names";
-chkHeaders.UseVisualStyleBackColor = false;
-}
-{ //Label7
-label7.AutoSize = true;
-label7.Location = new System.Drawing.Point(3, 30);
-label7.Name = "label7";
-label7.Size = new System.Drawing.Size(75, 13);
-label7.TabIndex = 20;
-label7.Text = "Text encoding";
-}
-{ //TextEncoding
-ddlTextEncoding.BackColor = System.Drawing.SystemColors.Window;
-ddlTextEncoding.Cursor = System.Windows.Forms.Cursors.Default;
-ddlTextEncoding.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-ddlTextEncoding.Font = new System.Drawing.Font("Arial", 8f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-ddlTextEncoding.ForeColor = System.Drawing.SystemColors.WindowText;
-ddlTextEncoding.ItemHeight = 14;
-ddlTextEncoding.Location = new System.Drawing.Point(84, 27);
-ddlTextEncoding.Name = "ddlTextEncoding";
-ddlTextEncoding.RightToLeft = System.Windows.Forms.RightToLeft.No;
-ddlTextEncoding.Size = new System.Drawing.Size(151, 22);
-ddlTextEncoding.TabIndex = 19;
-}
-//
-// CsvOptionPanel
-//
-this.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
-this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-this.Controls.Add(label7);
-this.Controls.Add(ddlTextEncoding);
-this.Controls.Add(chkHeaders);
-this.Name = "CsvOptionPanel";
-this.Size = new System.Drawing.Size(241, 56);
-this.ResumeLayout(false);
-this.PerformLayout();
+			//
+			// chkHeaders
+			//
+			chkHeaders.AutoSize = true;
+			chkHeaders.BackColor = System.Drawing.SystemColors.Control;
+			chkHeaders.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
+			chkHeaders.Cursor = System.Windows.Forms.Cursors.Default;
+			chkHeaders.Font = new System.Drawing.Font("Arial", 8f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			chkHeaders.ForeColor = System.Drawing.SystemColors.ControlText;
+			chkHeaders.Location = new System.Drawing.Point(3, 3);
+			chkHeaders.Name = "chkHeaders";
+			chkHeaders.RightToLeft = System.Windows.Forms.RightToLeft.No;
+			chkHeaders.Size = new System.Drawing.Size(118, 18);
+			chkHeaders.TabIndex = 15;
+			chkHeaders.Text = "Include field names";
+			chkHeaders.UseVisualStyleBackColor = false;
+			//
+			// lblTextEncoding
+			//
+			lblTextEncoding.AutoSize = true;
+			lblTextEncoding.Location = new System.Drawing.Point(3, 30);
+			lblTextEncoding.Name = "lblTextEncoding";
+			lblTextEncoding.Size = new System.Drawing.Size(75, 13);
+			lblTextEncoding.TabIndex = 20;
+			lblTextEncoding.Text = "Text encoding";
+			//
+			// ddlTextEncoding
+			//
+			ddlTextEncoding.BackColor = System.Drawing.SystemColors.Window;
+			ddlTextEncoding.Cursor = System.Windows.Forms.Cursors.Default;
+			ddlTextEncoding.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			ddlTextEncoding.Font = new System.Drawing.Font("Arial", 8f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			ddlTextEncoding.ForeColor = System.Drawing.SystemColors.WindowText;
+			ddlTextEncoding.ItemHeight = 14;
+			ddlTextEncoding.Location = new System.Drawing.Point(84, 27);
+			ddlTextEncoding.Name = "ddlTextEncoding";
+			ddlTextEncoding.RightToLeft = System.Windows.Forms.RightToLeft.No;
+			ddlTextEncoding.Size = new System.Drawing.Size(151, 22);
+			ddlTextEncoding.TabIndex = 19;
+			//
+			// CsvOptionPanel
+			//
+			this.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.Controls.Add(lblTextEncoding);
+			this.Controls.Add(ddlTextEncoding);
+			this.Controls.Add(chkHeaders);
+			this.Name = "CsvOptionPanel";
+			this.Size = new System.Drawing.Size(241, 56);
+			this.ResumeLayout(false);
+			this.PerformLayout();
 
-}
-#endregion
+		}
+		#endregion
 
 		public CsvOptionPanel()
 		{
 			InitializeComponent();
 			this.ddlTextEncoding.Items.Clear();
 			List<EncodingInfoWrapper> encodings = new List<EncodingInfoWrapper>();
-            foreach (EncodingInfo encodingInfo in Encoding.GetEncodings())
-            {
-                encodings.Add(new EncodingInfoWrapper(encodingInfo));
-            }
+			foreach (EncodingInfo encodingInfo in Encoding.GetEncodings())
+			{
+				encodings.Add(new EncodingInfoWrapper(encodingInfo));
+			}
 			// The order comes from EncodingInfoWrapper's own comparison.
 			encodings.Sort();
 			this.ddlTextEncoding.Items.AddRange(encodings.ToArray());

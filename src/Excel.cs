@@ -12,7 +12,7 @@ namespace SqlExport.Export.Adapters
 
 		public override Control GetOptionPanel()
 		{
-            return null;
+			return null;
 		}
 
 		public override void Export(DataTable data, string filename)

@@ -15,7 +15,7 @@ namespace SqlExport.Export.Adapters
 		/// </summary>
 		public override Control GetOptionPanel()
 		{
-            return null;
+			return null;
 		}
 
 		/// <summary>
