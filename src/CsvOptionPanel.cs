@@ -125,18 +125,16 @@ namespace SqlExport.Export.Adapters
 		}
 		internal Encoding GetEncoding(EncodingInfoWrapper textEncoding)
 		{
-			Encoding encoding = null;
 			try
 			{
-				encoding = Encoding.GetEncoding(textEncoding.Name);
+				return Encoding.GetEncoding(textEncoding.Name);
 			}
 			catch (ArgumentException)
 			{
 				// Encoding.GetEncoding throws ArgumentException for a name the system cannot
 				// resolve, so the system default encoding is used instead.
-				encoding = Encoding.Default;
+				return Encoding.Default;
 			}
-			return encoding;
 		}
 		#endregion
 	}
